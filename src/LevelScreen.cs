@@ -206,9 +206,7 @@ public class LevelScreen : MonoBehaviour
 	private void OnEnterScreen()
 	{
 		visited = true;
-		// Passing false marks no save here; the visit is written by the next save triggered
-		// elsewhere or by a forced save.
-		GameProgress.Instance.VisitLevelScreen(this, false);
+		GameProgress.Instance.VisitLevelScreen(this);
 
 		if (minimapCellFog != null)
 		{
