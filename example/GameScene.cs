@@ -85,8 +85,8 @@ public static class GameScene
 		MusicManager musicManager = music.AddComponent<MusicManager>();
 		musicManager.songs = new MusicManager.Song[]
 		{
-			Song("SongA", 24, MusicManager.MusicTag.Snakes, MusicManager.MusicTag.Spikes),
-			Song("SongB", 24, MusicManager.MusicTag.Bats, MusicManager.MusicTag.Arrows),
+			Song("SongA"),
+			Song("SongB"),
 		};
 
 		//Start menu.
@@ -130,17 +130,16 @@ public static class GameScene
 		return AudioClip.Create(name, (int)(seconds * 44100), 2, 44100, false);
 	}
 
-	//A song of 4 second loops: Start, Normal (played twice), Variation and the given tags.
-	static MusicManager.Song Song(string name, float length, params MusicManager.MusicTag[] tags)
+	//A song of 4 second loops: Start, Normal (played twice), Variation and one for each screen's tags.
+	static MusicManager.Song Song(string name)
 	{
-		MusicManager.Loop[] loops = new MusicManager.Loop[3 + tags.Length];
-		loops[0] = new MusicManager.Loop { tag = MusicManager.MusicTag.Start, clip = Clip(name + "Start", 4) };
-		loops[1] = new MusicManager.Loop { tag = MusicManager.MusicTag.Normal, clip = Clip(name + "Normal", 4), loopRepeats = 2 };
-		loops[2] = new MusicManager.Loop { tag = MusicManager.MusicTag.Variation, clip = Clip(name + "Variation", 4) };
+		MusicManager.MusicTag[] tags = { MusicManager.MusicTag.Start, MusicManager.MusicTag.Normal, MusicManager.MusicTag.Variation,
+			MusicManager.MusicTag.Snakes, MusicManager.MusicTag.Bats, MusicManager.MusicTag.Spikes, MusicManager.MusicTag.Arrows };
+		MusicManager.Loop[] loops = new MusicManager.Loop[tags.Length];
 		for (int i = 0; i < tags.Length; i++)
 		{
-			loops[3 + i] = new MusicManager.Loop { tag = tags[i], clip = Clip(name + tags[i], 4) };
+			loops[i] = new MusicManager.Loop { tag = tags[i], clip = Clip(name + tags[i], 4), loopRepeats = tags[i] == MusicManager.MusicTag.Normal ? 2 : 1 };
 		}
-		return new MusicManager.Song { length = length, loops = loops };
+		return new MusicManager.Song { length = 24, loops = loops };
 	}
 }
