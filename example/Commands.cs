@@ -76,7 +76,7 @@ public static class Commands
 		Console.WriteLine("player at " + player.transform.position + ", respawn point " + player.respawnPoint + ", map icon at " + gui.playerIcon.rectTransform.position);
 		MusicManager music = MusicManager.Instance;
 		Console.WriteLine("music tags " + string.Join(", ", music.currentTags) + "; playing " + string.Join(", ",
-			Object.FindObjectsOfType<AudioSource>().Where(s => s.gameObject == music.gameObject).Select(s => s.clip.name + " at " + s.volume.ToString("0.00", CultureInfo.InvariantCulture))));
+			music.gameObject.GetComponents<AudioSource>().Select(s => s.clip.name + " at " + s.volume.ToString("0.00", CultureInfo.InvariantCulture))));
 		PlatformSelection menu = Object.FindObjectsOfType<PlatformSelection>()[0];
 		Outro outro = Object.FindObjectsOfType<Outro>()[0];
 		Console.WriteLine("menu: title " + OnOff(menu.title) + ", selection " + OnOff(menu.selection) + "; outro " + OnOff(outro.outroText) + ", credits " + OnOff(outro.creditsText)
