@@ -135,6 +135,7 @@ public class LevelScreen : MonoBehaviour
 		else
 		{
 			Debug.LogWarning("Missing completed icon from level screen: " + gameObject.name);
+			hasCompletedIcon = false;
 		}
 
 		// Registration must stay the last step of Start: GameProgress reads

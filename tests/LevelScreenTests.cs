@@ -22,6 +22,15 @@ public class LevelScreenTests
 		//Beside the uncollected chest's icon, the player icon moves left.
 		Play.Do("go 40 0");
 		Assert.Equal(Play.Find<LevelScreen>("Screen2").minimapCellFog.transform.position.x - 3, GUIManager.Instance.playerIcon.rectTransform.position.x);
+
+		//A screen without a completed icon starts with a warning and is entered all the same.
+		GameObject screenObject = new GameObject("Screen3");
+		screenObject.transform.position = new Vector3(60, 0, 0);
+		LevelScreen screen3 = screenObject.AddComponent<LevelScreen>();
+		screen3.minimapCellFog = Play.Find<LevelScreen>("Screen2").minimapCellFog;
+		screen3.musicTags = new MusicManager.MusicTag[] { MusicManager.MusicTag.Bats };
+		Play.Do("go 60 0");
+		Assert.Equal(screen3.musicTags, MusicManager.Instance.currentTags);
 	}
 
 	[Fact]
@@ -93,9 +102,5 @@ public class LevelScreenTests
 		Assert.Equal(7, screen1.levelId);
 		LevelScreen screen4 = new GameObject("Screen4").AddComponent<LevelScreen>();
 		Assert.Equal(1, screen4.levelId);
-
-		//Screens without a map cell, so they can start.
-		screen3.hasCompletedIcon = false;
-		screen4.hasCompletedIcon = false;
 	}
 }
