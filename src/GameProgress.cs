@@ -422,9 +422,9 @@ public class GameProgress : MonoBehaviour
 		}
 
 		bool allChecked = true;
-		// i-- and i++ cancel, so i stays 0: each completed level is removed from the front and the
-		// loop reads the new first entry until one is unfinished or the list is empty.
-		for (int i = 0; i < uncheckedLevels.Count; i--, i++)
+		// i stays 0: each completed level is removed from the front and the loop reads the new
+		// first entry until one is unfinished or the list is empty.
+		for (int i = 0; i < uncheckedLevels.Count;)
 		{
 			if (!uncheckedLevels[i].completedIcon.activeSelf)
 			{
